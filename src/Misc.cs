@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Misc
+public static class Misc
 {
     /// <summary>
     /// Checks if a GameObject is within the given layer mask.
@@ -23,7 +23,7 @@ public class Misc
     /// <param name="layer"> Index of the layer of an object to check. </param>
     /// <param name="mask"> Layer mask to check if the object is within. </param>
     /// <returns> Returns a boolean depending on if the object is inside the layer mask or no. </returns>
-    public static bool IsInLayerMask(int layer, LayerMask mask)
+    public static bool IsInLayerMask(this int layer, LayerMask mask)
     {
         // The layer must be in the range 0 to 31; C# masks an int shift count to its low five
         // bits, so 32 would test bit 0.
