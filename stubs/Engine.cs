@@ -41,7 +41,7 @@ namespace UnityEngine
         /// <summary>
         /// Sets a field by name, private ones included, as a scene file would; returns the target.
         /// </summary>
-        public static T Set<T>(this T target, string field, object value)
+        public static T Set<T>(this T target, string field, object value) where T : class
         {
             for (var type = target.GetType(); type != null; type = type.BaseType)
             {
