@@ -20,7 +20,7 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Application.dataPath = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
+        Application.dataPath = Directory.CreateDirectory(args.Length > 0 ? args[0] : Directory.GetCurrentDirectory()).FullName;
         Scenes.Register();
         SceneManager.LoadScene(0);
         Engine.Frame();
