@@ -32,7 +32,7 @@ namespace UnityEngine
         private static double _now;
         private static int _frame;
 
-        public static int ActiveScene { get; private set; } = -1;
+        internal static int ActiveScene { get; private set; } = -1;
 
         internal static IEnumerable<Component> SceneComponents => _components;
 
@@ -151,21 +151,24 @@ namespace UnityEngine
         internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
         {
             var copies = new Dictionary<Object, Object>();
-            GameObject copy = Build(() => CloneTree(original, null, copies));
-            foreach (var (source, target) in copies.Where(p => p.Key is Component && !(p.Key is Transform)))
+            GameObject copy = null;
+            Build(() =>
             {
-                for (var type = source.GetType(); type != typeof(Component); type = type.BaseType)
+                copy = CloneTree(original, null, copies);
+                foreach (var (source, target) in copies.Where(p => p.Key is Component && !(p.Key is Transform)))
                 {
-                    foreach (FieldInfo field in type.GetFields(ANY_INSTANCE | BindingFlags.DeclaredOnly).Where(f => !f.IsInitOnly))
+                    for (var type = source.GetType(); type != typeof(Component); type = type.BaseType)
                     {
-                        object value = field.GetValue(source);
-                        field.SetValue(target, value is Object obj && copies.TryGetValue(obj, out Object mapped) ? mapped : value);
+                        foreach (FieldInfo field in type.GetFields(ANY_INSTANCE | BindingFlags.DeclaredOnly).Where(f => !f.IsInitOnly))
+                        {
+                            object value = field.GetValue(source);
+                            field.SetValue(target, value is Object obj && copies.TryGetValue(obj, out Object mapped) ? mapped : value);
+                        }
                     }
                 }
-            }
-            copy.transform.position = position;
-            copy.transform.rotation = rotation;
-            Awaken();
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
+            });
             return copy;
         }
 
@@ -183,17 +186,22 @@ namespace UnityEngine
             return copy;
         }
 
-        private static T Build<T>(Func<T> make)
+        /// <summary>
+        /// Components added while building get Awake and OnEnable once all of it exists.
+        /// </summary>
+        private static void Build(Action make)
         {
             _building = true;
             try
             {
-                return make();
+                make();
             }
             finally
             {
                 _building = false;
             }
+            foreach (Component component in _components.Where(c => !c._awake).ToList())
+                Awaken(component);
         }
 
         /// <summary>
@@ -212,14 +220,7 @@ namespace UnityEngine
 
             ActiveScene = buildIndex;
             _sceneLaidOut = true;
-            Build(() => { _builders[buildIndex](); return 0; });
-            Awaken();
-        }
-
-        private static void Awaken()
-        {
-            foreach (Component component in _components.Where(c => !c._awake).ToList())
-                Awaken(component);
+            Build(_builders[buildIndex]);
         }
 
         private static void Awaken(Component component)
@@ -245,10 +246,7 @@ namespace UnityEngine
         private static void SendToAll(string message)
         {
             foreach (MonoBehaviour behaviour in _components.OfType<MonoBehaviour>().Where(b => b._started && b.enabled).ToList())
-            {
-                if (behaviour)
-                    Send(behaviour, message);
-            }
+                Send(behaviour, message);
         }
 
         private static void FlushDestroys()
