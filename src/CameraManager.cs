@@ -42,8 +42,6 @@ public class CameraManager : MonoBehaviour
         if (startingVirtualCam != null)
         {
             currentVirtualCam = startingVirtualCam;
-            // TransitionCamera writes to currentVirtualCam first, so it must already be set. That
-            // only happens here, when a starting camera is assigned.
             TransitionCamera(currentVirtualCam);
         }
     }
@@ -61,8 +59,9 @@ public class CameraManager : MonoBehaviour
     {
         nextVirtualCam = vcam;
 
-        // Set priority back to default
-        currentVirtualCam.m_Priority = 10;
+        // Set priority back to default; with no starting camera there is none to lower yet.
+        if (currentVirtualCam != null)
+            currentVirtualCam.m_Priority = 10;
         // Set new priority
         currentVirtualCam = nextVirtualCam;
         // Set vcam priority to transition to next cam

@@ -34,7 +34,7 @@ public class ColorPillarController : MonoBehaviour
         {
             if (_controllerData.isOperational)
             {
-                _nextColorIndex = 5;
+                _nextColorIndex = _colorOrder.Length - 1;
             }
             else
             {

@@ -64,13 +64,15 @@ public class Enemy : MonoBehaviour
         _enemyData = SerializationManager.Instance.GetEnemyData(_enemyID.id);
 
         // Saved health overrides the Inspector value. A destroyed enemy returns before any of the
-        // references below are fetched.
+        // references below are fetched, so it is disabled to keep FixedUpdate from running on it
+        // before the deferred destroy.
         if (_enemyData != null)
         {
             // enemyData found in SaveFile
 
             if (_enemyData.isDestroyed)
             {
+                enabled = false;
                 Destroy(this.gameObject);
                 return;
             }

@@ -33,20 +33,32 @@ public class InputManager : MonoBehaviour
 
     public void OnEnable()
     {
+        // A duplicate destroyed in Awake has no controls.
+        if (playerControls == null)
+            return;
+
         // Jump is bound only in the Gameplay map, while Menu is bound in both maps, so the menu
         // event fires whichever map is active.
         playerControls.Gameplay.Jump.performed += DoJump;
         playerControls.Gameplay.Menu.performed += DoMenu;
         playerControls.Menu.Menu.performed += DoMenu;
+        // Turns back on the map that was on when the manager was disabled.
+        SetControls(currentControlsType);
     }
 
     public void OnDisable()
     {
+        if (playerControls == null)
+            return;
+
         // These must mirror the subscriptions in OnEnable exactly, or a disabled manager would
         // keep raising the static events.
         playerControls.Gameplay.Jump.performed -= DoJump;
         playerControls.Gameplay.Menu.performed -= DoMenu;
         playerControls.Menu.Menu.performed -= DoMenu;
+        // Both maps go off with the manager, so a destroyed one's actions stop reading the devices.
+        playerControls.Gameplay.Disable();
+        playerControls.Menu.Disable();
     }
 
     private void Awake()

@@ -55,9 +55,8 @@ public class InventoryManager : MonoBehaviour
         if (!_inventory.ContainsKey(id))
         {
             _inventory.Add(id, item);
-            // Invoked without a null check, so a slot UI listener must be subscribed before any
-            // item is added.
-            updateAddItemSlotUI.Invoke(item);
+            // No slot UI may be listening, e.g. while the slot objects are inactive.
+            updateAddItemSlotUI?.Invoke(item);
         }
     }
 
@@ -70,8 +69,7 @@ public class InventoryManager : MonoBehaviour
         if (_inventory.TryGetValue(id, out Item item))
         {
             _inventory.Remove(id);
-            // Like AddItem, this requires a subscriber to updateRemoveItemSlotUI.
-            updateRemoveItemSlotUI.Invoke(item);
+            updateRemoveItemSlotUI?.Invoke(item);
         }
     }
 

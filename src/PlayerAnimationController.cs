@@ -101,6 +101,10 @@ public class PlayerAnimationController : MonoBehaviour
 
     public void StartJump()
     {
+        // PlayerMovement.DoJump refuses a press in mid-air, so the animation does too.
+        if (!core.IsGrounded)
+            return;
+
         // Both triggers are cleared first so a stale JumpLand from an earlier jump cannot fire
         // right after the new start.
         ResetAllTriggers();

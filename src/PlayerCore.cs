@@ -93,7 +93,7 @@ public class PlayerCore : MonoBehaviour
         Vector3 aim = new Vector3(aimInput.x, 0, aimInput.y);
         
         //Update Orientation Point if input in camera deadzone
-        _inMovementCameraDeadzone = movement.normalized.magnitude < _movementCameraDeadzone;
+        _inMovementCameraDeadzone = movement.magnitude < _movementCameraDeadzone;
         if (_inMovementCameraDeadzone)
         {
             ResetMovementOrientationPoint();

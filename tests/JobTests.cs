@@ -83,6 +83,11 @@ public class JobTests : Play
         Assert.Equal(["JumpStart"], Triggers("Player"));
         Assert.True(player.position.y > 0.3f);
 
+        // The start clip has taken its trigger; a press in mid-air does not replay it.
+        Find<Animator>("PlayerModel").ResetTrigger("JumpStart");
+        Do("press south");
+        Assert.Empty(Triggers("Player"));
+
         Do("wait 40");
         Assert.Equal(["JumpLand"], Triggers("Player"));
         AssertNear(new Vector3(0f, 0f, 1f), player.position);
@@ -170,6 +175,18 @@ public class JobTests : Play
     }
 
     [Fact]
+    public void AJewelIsCollectedWhileNoSlotListens()
+    {
+        Load(1);
+        foreach (InventoryItemSlotController slot in Object.FindObjectsOfType<InventoryItemSlotController>())
+            slot.enabled = false;
+
+        Do("stick left 0 -1", "wait 60");
+        Assert.Null(Find<Jewel>("RedJewel"));
+        Assert.Equal(GameState.PuzzleRoom1, GameManager.Instance.CurrentGameState);
+    }
+
+    [Fact]
     public void StartOpensTheInventoryWithTheHeldJewelAndStartAgainCloses()
     {
         Load(1);
@@ -195,11 +212,23 @@ public class JobTests : Play
         Do("wait 5");
         AssertNear(before + new Vector3(0f, 0f, -0.2f), player.position);
 
-        // CamB looks east.
-        Do("stick left 0 0", "wait 1");
+        // CamB looks east; a stick resting with drift below the deadzone counts as released.
+        Do("stick left 0.05 0", "wait 1");
         before = player.position;
         Do("stick left 0 1", "wait 5");
         AssertNear(before + new Vector3(0.2f, 0f, 0f), player.position);
+    }
+
+    [Fact]
+    public void CameraZoneMakesItsCameraLiveWhenNoCameraStartedTheScene()
+    {
+        // The game scene has no spawnpoint for a saved Death, so no starting camera is set.
+        GameManager.Instance.UpdateGameState(GameState.Death);
+        Load(1);
+        GameManager.Instance.GetPlayer.GetComponent<PlayerCore>().TeleportToSpawnpoint(Find<Transform>("CameraZone").gameObject);
+
+        Do("wait 1");
+        Assert.Equal("CamB", Program.LiveCamera().name);
     }
 
     [Fact]
