@@ -19,8 +19,8 @@ public class ColorPillarController : MonoBehaviour
         // pillar's Start runs or a bullet can hit.
         _colorPillars = GetComponentsInChildren<ColorPillar>();
 
-        foreach (ColorPillar col in _colorPillars)
-            col.SetColorPillarController(this);
+        foreach (ColorPillar pillar in _colorPillars)
+            pillar.SetColorPillarController(this);
     }
 
     // Start is called before the first frame update

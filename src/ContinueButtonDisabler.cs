@@ -18,19 +18,19 @@ public class ContinueButtonDisabler : MonoBehaviour
                 buttonComponent.interactable = false;
 
                 //here for button navigation purposes
-                Button fuzzyChildButton = buttonComponent.FindSelectableOnUp().gameObject.GetComponent<Button>();
-                Button fuzzyMomButton = buttonComponent.FindSelectableOnDown().gameObject.GetComponent<Button>();
+                Button buttonAbove = buttonComponent.FindSelectableOnUp().gameObject.GetComponent<Button>();
+                Button buttonBelow = buttonComponent.FindSelectableOnDown().gameObject.GetComponent<Button>();
 
-                Navigation fuzzyChildButtonNavigation = fuzzyChildButton.navigation;
+                Navigation buttonAboveNavigation = buttonAbove.navigation;
                 // The neighbours are linked to each other so keyboard or gamepad navigation skips
                 // the disabled button.
-                fuzzyChildButtonNavigation.selectOnDown = fuzzyMomButton;
+                buttonAboveNavigation.selectOnDown = buttonBelow;
                 // Navigation is a struct, so the changed copy must be assigned back.
-                fuzzyChildButton.navigation = fuzzyChildButtonNavigation;
+                buttonAbove.navigation = buttonAboveNavigation;
                 
-                Navigation fuzzyMomButtonNavigation = fuzzyMomButton.navigation;
-                fuzzyMomButtonNavigation.selectOnUp = fuzzyChildButton;
-                fuzzyMomButton.navigation = fuzzyMomButtonNavigation;
+                Navigation buttonBelowNavigation = buttonBelow.navigation;
+                buttonBelowNavigation.selectOnUp = buttonAbove;
+                buttonBelow.navigation = buttonBelowNavigation;
             }
             else
             {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 //This class is needed in order for us to be able to serialize Dictionary type variables.
 //This works by serializing two Lists, which store the Keys and Values. The Keys and Values are related to each other by their index in these lists. The first pair is the key [keys[0]] and value [values[0]], the second pair is the key [keys[1]] and value is [values[1]], etc.
-//A most likely much more optimized, but also a more complicated Serializable Dictionary implementation can be seen at https://answers.unity.com/questions/460727/how-to-serialize-dictionary-with-unity-serializati.html, but I am assuming this way of doing it will y le simple and non-performance hindering enough.
+//A most likely much more optimized, but also a more complicated Serializable Dictionary implementation can be seen at https://answers.unity.com/questions/460727/how-to-serialize-dictionary-with-unity-serializati.html, but I am assuming this way of doing it will be simple and non-performance hindering enough.
 //Dictionaries just end up being especially important because of how the way the Save Load implementation works (storing values by a string key)
 [System.Serializable]
 public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, ISerializationCallbackReceiver
