@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules and error paths the jobs rest on, where no job test takes the same path.
+/// The rules and error paths under the game's parts that the scene tests do not reach.
 /// </summary>
 public class RuleTests : Play
 {

@@ -6,9 +6,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// One test a job, through the example's scenes, driven by typed commands.
+/// Plays each part of the game through the example's scenes, driven by typed commands.
 /// </summary>
-public class JobTests : Play
+public class SceneTests : Play
 {
     [Fact]
     public void MainMenuLinksAroundContinueSwitchesScreensAndYesQuits()
